@@ -23,6 +23,8 @@ public class MainMenuMaster : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		// The SuperScript that lives on from an earlier scene outlives this scene's own copy.
+		super = GameObject.Find("SuperScript").GetComponent<SuperScript>();
 		pool = new List <Item> ();
 		myPool = new List <Item> ();
 	}

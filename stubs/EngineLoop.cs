@@ -231,12 +231,14 @@ namespace UnityEngine
             Time.deltaTime = delta;
             scaledTime += delta;
 
-            foreach (MonoBehaviour mb in LiveBehaviours().Where(b => !b.started))
-            {
-                if (!mb.isActiveAndEnabled || mb.destroyed) continue;
-                mb.started = true;
-                Send(mb, "Start");
-            }
+            // Behaviours made during Start start in the same frame, before any Update.
+            for (List<MonoBehaviour> fresh; (fresh = LiveBehaviours().Where(b => !b.started).ToList()).Count > 0;)
+                foreach (MonoBehaviour mb in fresh)
+                {
+                    if (!mb.isActiveAndEnabled || mb.destroyed) continue;
+                    mb.started = true;
+                    Send(mb, "Start");
+                }
             if (Time.timeScale > 0) PhysicsStep();
             foreach (MonoBehaviour mb in LiveBehaviours().Where(b => b.started))
                 if (mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "Update");

@@ -15,6 +15,10 @@ public static partial class Scenes
         {
             case "MainMenu": MainMenu(); break;
             case "EditGame": EditGame(); break;
+            case "valence-arousal-map": MoodMap(); break;
+            case "PipesScene": Pipes(); break;
+            case "LockedDoorsScene": LockedDoors(); break;
+            case "CarScene": Car(); break;
             default: Console.WriteLine("no such scene: " + scene); break;
         }
     }

@@ -17,6 +17,7 @@ namespace UnityEngine
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<Routine> routines = new List<Routine>();
         static readonly HashSet<(Rigidbody, Collider)> touching = new HashSet<(Rigidbody, Collider)>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int suppressAwake;
         internal static string pendingScene;
         internal static float scaledTime;
@@ -77,7 +78,9 @@ namespace UnityEngine
         /// <summary>Calls a message such as Start or OnMouseDown, public or private, when the behaviour has it.</summary>
         public static void Send(Component target, string message, params object[] args)
         {
-            MethodInfo m = target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var key = (target.GetType(), message);
+            if (!methods.TryGetValue(key, out MethodInfo m))
+                methods[key] = m = target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m != null && m.GetParameters().Length == args.Length) m.Invoke(target, args);
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 
 /// <summary>Makes a project through the editor, as a teacher does, for the tests that need one.</summary>
 public static class Editor
@@ -49,7 +50,27 @@ public static class Editor
         Questions(s, questions);
         Mark(s, questions, rightAnswers);
         s.Run("call EditorMaster saveStudentAnswers", "call EditorMaster determineCutOff", "call EditorMaster saveScale");
-        if (deploy) s.Run("call EditorMaster deploy");
+        if (!deploy) return;
+        // A new project needs a Mechanics folder, and the files it names, like the sample's.
+        string sample = Path.Combine(s.Folder, "Assets/Projects/Sample/"), project = Path.Combine(s.Folder, "Assets/Projects/" + name + "/");
+        Directory.CreateDirectory(project + "Mechanics");
+        foreach (string file in Directory.GetFiles(sample + "Mechanics")) File.Copy(file, project + "Mechanics/" + Path.GetFileName(file));
+        foreach (string file in Directory.GetFiles(sample + "Assets")) File.Copy(file, project + "Assets/" + Path.GetFileName(file), true);
+        s.Run("call EditorMaster deploy");
+    }
+
+    /// <summary>A game of 24 questions calibrated with six students, as the play scenes need, played by Ann: Pipes opens.</summary>
+    public static void Session(HostSession s)
+    {
+        Make(s, "Algebra", 24, true, 23, 19, 15, 11, 7, 3);
+        Play(s, "Algebra", "Ann");
+        s.Run("seed 7");
+    }
+
+    /// <summary>The number of the question that the Text at the path shows: "Q7" gives 7.</summary>
+    public static string Number(string path)
+    {
+        return UnityEngine.GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text.Substring(1);
     }
 
     /// <summary>Chooses the game, registers the player and plays.</summary>

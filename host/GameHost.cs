@@ -22,7 +22,6 @@ public class GameHost
         EngineLoop.Reset();
         SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
         SceneManager.LoadScene("MainMenu");
-        EngineLoop.Frame();
         Frames(1);
     }
 
@@ -61,7 +60,8 @@ public class GameHost
         {
             try
             {
-                EngineLoop.Frame();
+                // A loaded scene gets its first frame at once, as the engine shows it to the player.
+                if (EngineLoop.Frame()) EngineLoop.Frame();
             }
             catch (Exception e)
             {

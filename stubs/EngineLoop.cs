@@ -225,9 +225,9 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame: Start, one physics step, Update, coroutines, then pending destroys and a
-        /// pending scene load.
+        /// pending scene load; true when it loaded a scene.
         /// </summary>
-        public static void Frame()
+        public static bool Frame()
         {
             FrameCount++;
             float delta = FrameTime * Time.timeScale;
@@ -251,8 +251,8 @@ namespace UnityEngine
                 if (FrameCount < r.resumeFrame || scaledTime < r.resumeTime) continue;
                 if (!Step(r)) routines.Remove(r);
             }
-            EndOfFrame();
             Input.EndFrame();
+            return EndOfFrame();
         }
 
         static List<MonoBehaviour> LiveBehaviours()
@@ -287,10 +287,10 @@ namespace UnityEngine
                 && Math.Abs(pa.z - pb.z) * 2 < sa.z + sb.z;
         }
 
-        static void EndOfFrame()
+        static bool EndOfFrame()
         {
             DestroyPending();
-            if (pendingScene == null) return;
+            if (pendingScene == null) return false;
             string scene = pendingScene;
             pendingScene = null;
             foreach (GameObject root in roots.ToList())
@@ -302,6 +302,7 @@ namespace UnityEngine
             finally { suppressAwake--; }
             foreach (GameObject root in roots.ToList()) AwakeTree(root);
             DestroyPending();
+            return true;
         }
 
         static void DestroyPending()

@@ -11,8 +11,8 @@ public class PipesTests
     static Image Cell(int row, int column) { return GameObject.Find("Grid").transform.GetChild(row * 6 + column).GetComponent<Image>(); }
     static bool Interactable(string piece) { return GameObject.Find("Pipes/" + piece).GetComponent<Button>().interactable; }
 
-    static string Right(HostSession s) { return s.Run("click QuestionPanel/AnswerPanel/=A" + Editor.Number("QuestionPanel/Question/Text")); }
-    static string Wrong(HostSession s) { return s.Run("click QuestionPanel/AnswerPanel/=X" + Editor.Number("QuestionPanel/Question/Text")); }
+    static string Right(HostSession s) { return Play.Right(s); }
+    static string Wrong(HostSession s) { return Play.Wrong(s); }
 
     [Fact]
     public void P1_OpensWithTheThemeMusicTimeLimitAndGrid()

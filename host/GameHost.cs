@@ -247,7 +247,7 @@ public class GameHost
     {
         if (!go.activeInHierarchy) return;
         string line = new string(' ', depth * 2) + go.name;
-        if (go.GetComponent<Text>() is Text text && text.text.Length > 0) line += ": " + text.text;
+        if (go.GetComponent<Text>() is Text text && !string.IsNullOrEmpty(text.text)) line += ": " + text.text;
         if (go.GetComponent<Button>() is Button button && !button.interactable) line += " (not interactable)";
         Console.WriteLine(line);
         foreach (Transform child in go.transform) Show(child.gameObject, depth + 1);

@@ -19,6 +19,8 @@ public static partial class Scenes
             case "PipesScene": Pipes(); break;
             case "LockedDoorsScene": LockedDoors(); break;
             case "CarScene": Car(); break;
+            case "TrueFalse": TrueFalse(); break;
+            case "Video": Video(); break;
             default: Console.WriteLine("no such scene: " + scene); break;
         }
     }

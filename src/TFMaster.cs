@@ -162,7 +162,8 @@ public class TFMaster : MonoBehaviour {
                     }else if(explain){
                         explainationPanel.SetActive(true);
                     }else{
-
+                        GameObject.Find("SuperScript").GetComponent<SuperScript>().editScene("next");
+                        GameObject.Find("SuperScript").GetComponent<SuperScript>().LoadNextScene();
                     }
                 }
                 if(countDown){
@@ -175,7 +176,8 @@ public class TFMaster : MonoBehaviour {
                     }else if(explain){
                         explainationPanel.SetActive(true);
                     }else{
-
+                        GameObject.Find("SuperScript").GetComponent<SuperScript>().editScene("next");
+                        GameObject.Find("SuperScript").GetComponent<SuperScript>().LoadNextScene();
                     }
                 }
             }else{
@@ -222,11 +224,13 @@ public class TFMaster : MonoBehaviour {
             scoreBonusPanel.SetActive(false);
             explainationPanel.SetActive(true);
         }else{
-
+            GameObject.Find("SuperScript").GetComponent<SuperScript>().editScene("next");
+            GameObject.Find("SuperScript").GetComponent<SuperScript>().LoadNextScene();
         }
     }
     public void explainContinue(){
-
+        GameObject.Find("SuperScript").GetComponent<SuperScript>().editScene("next");
+        GameObject.Find("SuperScript").GetComponent<SuperScript>().LoadNextScene();
     }
 
     /// <summary>

@@ -31,11 +31,10 @@ public class VideoMode : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {       
-        // Once the last frame is reached, the scene name gets "1" appended. For example "try"
-        // becomes "try1". LoadNextScene is then called.
+        // Once the last frame is reached, the session moves on with "next", as every other
+        // scene does.
         if (player.frame >= (long)player.frameCount) {
-            GameObject.Find("SuperScript").GetComponent<SuperScript>().editScene(GameObject.Find("SuperScript").GetComponent<SuperScript>().getScene()
-            + 1);
+            GameObject.Find("SuperScript").GetComponent<SuperScript>().editScene("next");
             GameObject.Find("SuperScript").GetComponent<SuperScript>().LoadNextScene();
         }
     }

@@ -26,12 +26,9 @@ public static partial class Scenes
         WithText("Answer", canvas);
         master.ScoreText = WithText("ScoreText", canvas, false);
         master.TimeText = WithText("TimeText", canvas, false);
-        master.instructionPanel = Obj("instructionPanel", canvas, false);
-        Label("Instruction Text", master.instructionPanel);
-        master.scoreBonusPanel = Obj("scoreBonusPanel", canvas, false);
-        Label("Bonus Text", master.scoreBonusPanel);
-        master.explainationPanel = Obj("explainationPanel", canvas, false);
-        Label("Explaination Text", master.explainationPanel);
+        master.instructionPanel = Panel("instructionPanel", canvas, "Instruction Text");
+        master.scoreBonusPanel = Panel("scoreBonusPanel", canvas, "Bonus Text");
+        master.explainationPanel = Panel("explainationPanel", canvas, "Explaination Text");
 
         master.TextQuestion = Prefab("TextQuestion");
         Label("Text", master.TextQuestion);

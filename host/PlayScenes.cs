@@ -72,15 +72,11 @@ public static partial class Scenes
             answer.AddComponent<Button>();
         }
         Add<Image>("Chosen", question);
-        master.answerPanel = Obj("answerPanel", canvas, false);
-        Label("AnswerText", master.answerPanel);
-        master.saveMePanel = Obj("saveMePanel", canvas, false);
-        Label("DescriptionText", master.saveMePanel);
+        master.answerPanel = Panel("answerPanel", canvas, "AnswerText");
+        master.saveMePanel = Panel("saveMePanel", canvas, "DescriptionText");
         master.sessionEnded = Obj("sessionEnded", canvas, false);
-        master.instructionPanel = Obj("instructionPanel", canvas, false);
-        Label("Instruction Text", master.instructionPanel);
-        master.explainationPanel = Obj("explainationPanel", canvas, false);
-        Label("Explaination Text", master.explainationPanel);
+        master.instructionPanel = Panel("instructionPanel", canvas, "Instruction Text");
+        master.explainationPanel = Panel("explainationPanel", canvas, "Explaination Text");
     }
 
     static void LockedDoors()
@@ -96,12 +92,9 @@ public static partial class Scenes
         master.TimeText = Hud("TimeText", canvas);
         GameObject[] bubbles = Bubbles(canvas);
         master.AGradeBubble = bubbles[0]; master.BGradeBubble = bubbles[1]; master.CGradeBubble = bubbles[2]; master.DGradeBubble = bubbles[3];
-        master.instructionPanel = Obj("instructionPanel", canvas, false);
-        Label("Instruction Text", master.instructionPanel);
-        master.scoreBonusPanel = Obj("scoreBonusPanel", canvas, false);
-        Label("Bonus Text", master.scoreBonusPanel);
-        master.explainationPanel = Obj("explainationPanel", canvas, false);
-        Label("Explaination Text", master.explainationPanel);
+        master.instructionPanel = Panel("instructionPanel", canvas, "Instruction Text");
+        master.scoreBonusPanel = Panel("scoreBonusPanel", canvas, "Bonus Text");
+        master.explainationPanel = Panel("explainationPanel", canvas, "Explaination Text");
         master.image = Prefab("image");
         master.image.AddComponent<Image>();
 
@@ -164,14 +157,10 @@ public static partial class Scenes
         manager.speedUp = Add<AudioSource>("speedUp");
         manager.ScoreText = Add<Text>("ScoreText", canvas).gameObject;
         manager.TimeText = Add<Text>("TimeText", canvas).gameObject;
-        manager.instructionPanel = Obj("instructionPanel", canvas, false);
-        Label("Instruction Text", manager.instructionPanel);
-        manager.explainationPanel = Obj("explainationPanel", canvas, false);
-        Label("Explaination Text", manager.explainationPanel);
-        manager.scorePanel = Obj("scorePanel", canvas, false);
-        Label("Score Text", manager.scorePanel);
-        manager.questionPanel = Obj("questionPanel", canvas, false);
-        Label("Text", manager.questionPanel);
+        manager.instructionPanel = Panel("instructionPanel", canvas, "Instruction Text");
+        manager.explainationPanel = Panel("explainationPanel", canvas, "Explaination Text");
+        manager.scorePanel = Panel("scorePanel", canvas, "Score Text");
+        manager.questionPanel = Panel("questionPanel", canvas, "Text");
         GameObject answers = Obj("AnswerPanel", manager.questionPanel);
         for (int i = 1; i <= 4; i++) Label("answer" + i, answers);
 

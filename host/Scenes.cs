@@ -53,6 +53,14 @@ public static partial class Scenes
         return go;
     }
 
+    /// <summary>A panel that starts hidden, with the Text child a script fills.</summary>
+    static GameObject Panel(string name, GameObject parent, string label)
+    {
+        GameObject panel = Obj(name, parent, false);
+        Label(label, panel);
+        return panel;
+    }
+
     static InputField Field(string name, GameObject parent)
     {
         InputField field = Add<InputField>(name, parent);

@@ -93,6 +93,11 @@ public class GameHost
                 else if (Find(Next(ref rest)) is GameObject shown) Show(shown, 0);
                 return 1;
         }
+        if (!new[] { "call", "click", "hover", "leave", "type", "pick", "drag" }.Contains(command))
+        {
+            Console.WriteLine("unknown command: " + command);
+            return 1;
+        }
         GameObject target = Find(Next(ref rest));
         if (target == null) return 1;
         string text = rest.Trim();
@@ -116,9 +121,6 @@ public class GameHost
             case "drag":
                 GameObject onto = Find(Next(ref rest));
                 if (onto != null) Drag(target, onto);
-                break;
-            default:
-                Console.WriteLine("unknown command: " + command);
                 break;
         }
         return 1;

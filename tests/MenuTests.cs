@@ -97,7 +97,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_PlaysAsANewOrAnOldPlayerAndRefusesNoChoice()
+    public void M7_PlaysAsANewPlayer()
     {
         using var s = new HostSession();
         Editor.Make(s, "Algebra", 3, true, 3, 1, 0);
@@ -108,7 +108,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_AnOldPlayerPanelWithNoPlayerShowsTheError()
+    public void M7_PlaysAsAnOldPlayerAndRefusesAnOldPlayerPanelWithNoPlayer()
     {
         using var s = new HostSession();
         Editor.Make(s, "Algebra", 3, true, 3, 1, 0);
@@ -116,6 +116,12 @@ public class MenuTests
             "call play/userNamePanel/oldPlayerPanel SetActive true", "call MainMenuMaster playGame", "show errorWindow");
         Assert.Contains("Please choose a user name", shown);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+
+        s.Run("call errorWindow SetActive false", "type play/userNamePanel/newUserName Ann", "call MainMenuMaster saveUserName",
+            "call MainMenuMaster startGame", "pick play/userNamePanel/oldPlayerPanel/players Ann", "call MainMenuMaster playGame");
+        Assert.Equal("PipesScene", SceneManager.GetActiveScene().name);
+        Assert.Equal("Ann", SuperScript.player.playerName);
+        Assert.Equal(3, SuperScript.myPool.Count);
     }
 
     [Fact]

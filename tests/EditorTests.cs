@@ -14,15 +14,22 @@ public class EditorTests
 
     static string Text(string path) { return GameHost.Find(path).GetComponent<Text>().text; }
 
+    /// <summary>Opens the Sample project in the editor with the given Questions.txt and CalibStudents.txt.</summary>
+    static HostSession Sample(string questions, string students)
+    {
+        var s = new HostSession(dir =>
+        {
+            File.WriteAllText(Path.Combine(dir, "Assets/Projects/Sample/Questions.txt"), questions);
+            File.WriteAllText(Path.Combine(dir, "Assets/Projects/Sample/CalibStudents.txt"), students);
+        });
+        s.Run("call MainMenuMaster switchToEdit", "call MainMenuMaster LoadEdit", "frames 1");
+        return s;
+    }
+
     [Fact]
     public void E1_OpensAProjectWithItsQuestionsAndStudents()
     {
-        using var s = new HostSession(dir =>
-        {
-            File.WriteAllText(Path.Combine(dir, "Assets/Projects/Sample/Questions.txt"), "Q0|Q1\nA0|A1\nX0|X1\nY0|Y1\nZ0|Z1");
-            File.WriteAllText(Path.Combine(dir, "Assets/Projects/Sample/CalibStudents.txt"), "Student1\nC|I\n50\n\n\n\n");
-        });
-        s.Run("call MainMenuMaster switchToEdit", "call MainMenuMaster LoadEdit", "frames 1");
+        using var s = Sample("Q0|Q1\nA0|A1\nX0|X1\nY0|Y1\nZ0|Z1", "Student1\nC|I\n50\n\n\n\n");
         Assert.Equal("Q1", GameHost.Find("questionsPanel/questionsContentPanel/#1/QuestionText").GetComponent<InputField>().text);
         Assert.Equal("Question 2", Text("questionsPanel/questionsContentPanel/#1/QuestionTitle/Text"));
         Assert.Equal(new[] { true, false }, Master.calibStudents.Single().answersCorrect);
@@ -31,13 +38,8 @@ public class EditorTests
     [Fact]
     public void E2_TheNumberOfQuestionsAddsOrRemovesFormsAndTheStudentsAnswersFollow()
     {
-        using var s = new HostSession(dir =>
-        {
-            File.WriteAllText(Path.Combine(dir, "Assets/Projects/Sample/Questions.txt"), "Q0|Q1\nA0|A1\nX0|X1\nY0|Y1\nZ0|Z1");
-            File.WriteAllText(Path.Combine(dir, "Assets/Projects/Sample/CalibStudents.txt"), "Student1\nC|C\n100\n\n\n\nStudent2\nI|C\n50\n\n\n\n");
-        });
-        s.Run("call MainMenuMaster switchToEdit", "call MainMenuMaster LoadEdit", "frames 1",
-            "type questionsPanel/numOfQuestions 1", "call EditorMaster instantiateQuestions");
+        using var s = Sample("Q0|Q1\nA0|A1\nX0|X1\nY0|Y1\nZ0|Z1", "Student1\nC|C\n100\n\n\n\nStudent2\nI|C\n50\n\n\n\n");
+        s.Run("type questionsPanel/numOfQuestions 1", "call EditorMaster instantiateQuestions");
         Assert.Equal(1, Master.questionsContentPanel.transform.childCount);
         Assert.All(Master.calibStudents, st => Assert.Single(st.answersCorrect));
         s.Run("type questionsPanel/numOfQuestions 4", "call EditorMaster instantiateQuestions");
@@ -117,12 +119,8 @@ public class EditorTests
     [Fact]
     public void E7_SkipsAStepWithoutSaving()
     {
-        using var s = new HostSession(dir =>
-        {
-            File.WriteAllText(Path.Combine(dir, "Assets/Projects/Sample/Questions.txt"), "Q0\nA0\nX0\nY0\nZ0");
-            File.WriteAllText(Path.Combine(dir, "Assets/Projects/Sample/CalibStudents.txt"), "Student1\nC\n100\n\n\n\n");
-        });
-        s.Run("call MainMenuMaster switchToEdit", "call MainMenuMaster LoadEdit", "frames 1", "call EditorMaster skip");
+        using var s = Sample("Q0\nA0\nX0\nY0\nZ0", "Student1\nC\n100\n\n\n\n");
+        s.Run("call EditorMaster skip");
         Assert.Equal("Student 1", Text("studentsAnswersPanel/studentsContentPanel/#0/StudentTitle/TextPanel/Text"));
         s.Run("call EditorMaster skip");
         Assert.NotNull(GameObject.Find("scalePanel"));

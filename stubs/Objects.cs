@@ -51,15 +51,10 @@ namespace UnityEngine
             }
             return (T)copy;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Instantiate<Object>(original, position, rotation);
-        }
 
         static Object Clone(Object original)
         {
             if (original is GameObject go) return EngineLoop.CloneHierarchy(go);
-            if (original is Component comp) return EngineLoop.CloneHierarchy(comp.gameObject).GetComponent(comp.GetType());
             Object copy = (Object)original.MemberwiseClone();
             copy.objectName = original.objectName + "(Clone)";
             return copy;

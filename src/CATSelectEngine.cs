@@ -109,9 +109,9 @@ public class CATSelectEngine : MonoBehaviour
     public List<Item> selectNineQuestions()
     {
         selectedItems = new List<Item>();
-        // The loop stops early when the pool runs dry, so fewer than nine fresh items can be
-        // collected.
-        for (int i = 0; i < 9 && myPool.Count != 0; i++)
+        // The loop stops early when the pool runs dry or the session's turns are spent, so fewer
+        // than nine fresh items can be collected.
+        for (int i = 0; i < 9 && myPool.Count != 0 && sessionNum != 0; i++)
         {
             selectQuestion();
             selectedItems.Add(selectedItem);

@@ -106,4 +106,17 @@ public class EngineRulesTests : IDisposable
         Assert.Equal(9, nine.Count);
         Assert.Equal(new[] { "Q4", null, null }, nine.Skip(3).Take(3).Select(i => i.question == null ? null : i.question.question));
     }
+
+    [Fact]
+    public void ABatchStopsWhenTheSessionsTurnsAreSpentAndIsToppedUpWithoutRepeats()
+    {
+        engine.selectQuestion();
+        engine.answeredIncorrect();
+        engine.sessionNum = 2;
+        List<string> nine = engine.selectNineQuestions().Select(i => i.question == null ? null : i.question.question).ToList();
+        Assert.Equal(3, nine.Take(3).Distinct().Count());
+        Assert.Equal("Q4", nine[2]);
+        Assert.All(nine.Skip(3), Assert.Null);
+        Assert.Equal(9, nine.Count);
+    }
 }

@@ -65,7 +65,7 @@ public class MainMenuMaster : MonoBehaviour {
 
 		try{
 			// An empty name skips all creation. A name that is not a valid path makes the IO calls
-			// throw, which is only logged.
+			// throw, which is logged, and nothing is listed.
 			name = GameObject.Find("NewGameName").transform.Find("Text").GetComponent<Text>().text;
 
 			if (!name.Equals(string.Empty)) {
@@ -75,9 +75,9 @@ public class MainMenuMaster : MonoBehaviour {
 			}
 		}catch(Exception){
 			Debug.Log ("invalid name");
+			return;
 		}
-		// The dropdown is updated only when the name is non-empty, even if directory creation
-		// failed above.
+		// The dropdown is updated only when the name is non-empty and its folders were made.
 		if (!name.Equals (string.Empty)) {
 			projects.AddOptions(new List <string>{name });
 
@@ -157,7 +157,9 @@ public class MainMenuMaster : MonoBehaviour {
 		//Check if value is selected
 		if (!games.captionText.text.Equals(string.Empty)) {
 			players.ClearOptions ();
-			loadAllItems (games.captionText.text);
+			if (!loadAllItems (games.captionText.text)) {
+				return;
+			}
 
 			//Populate old player list
 			string[] projectsArray = Directory.GetDirectories ("Assets/Games/" + games.captionText.text + "/Players");
@@ -177,8 +179,8 @@ public class MainMenuMaster : MonoBehaviour {
 		}
 	}
 
-	//Loads all items from items and questions
-	private void loadAllItems(string gameName){
+	//Loads all items from items and questions; false when they are out of line
+	private bool loadAllItems(string gameName){
 		string[] lines = File.ReadAllLines("Assets/Games/" + gameName + "/Questions.txt");
 		string[] lines2 = File.ReadAllLines("Assets/Games/" + gameName + "/Items.txt");
 		string[] lines3 = File.ReadAllLines("Assets/Games/" + gameName + "/Scale.txt");
@@ -216,7 +218,7 @@ public class MainMenuMaster : MonoBehaviour {
 			if (!Q[i].Equals(_Q[i]) || !correct[i].Equals(_correct[i])) {
 				errorWindow.transform.Find ("Text").GetComponent<Text> ().text = "Big Problem: Questions not in line with item questions!";
 				errorWindow.SetActive (true);
-				return;
+				return false;
 			}
 
 			item.question = new Question (Q[i], correct[i], wrong1[i], wrong2[i], wrong3[i]);
@@ -250,6 +252,7 @@ public class MainMenuMaster : MonoBehaviour {
 
 		super.LB_AC = float.Parse (lines3 [7]);
 		super.UB_CA = float.Parse (lines3 [8]);
+		return true;
 	}
 
 	public void playGame(){
@@ -270,16 +273,20 @@ public class MainMenuMaster : MonoBehaviour {
 		}
 
 		// The profile data must be loaded before the scene switch, because startPlaying follows
-		// immediately.
-		loadUserData (userName);
+		// immediately; items out of line with the questions keep the menu open.
+		if (!loadUserData (userName)) {
+			return;
+		}
 
 		//Change scene and play
 		super.setScene ("Pipes");
 		super.startPlaying ();
 	}
 
-	//Loads the new users data
-	public void loadUserData(string userName){
+	//Loads the new users data; false when the player's items are out of line with the questions
+	public bool loadUserData(string userName){
+		// A load that stopped at an error earlier must not leave its items in the pool.
+		myPool.Clear();
 		string myItemsPath = "Assets/Games/" + games.captionText.text + "/Players/" + userName + "/MyItems.txt";
 		string[] itemLines = File.ReadAllLines("Assets/Games/" + games.captionText.text + "/Questions.txt");
 
@@ -323,7 +330,7 @@ public class MainMenuMaster : MonoBehaviour {
 				else if (j == itemQ.Length-1){
 					errorWindow.transform.Find ("Text").GetComponent<Text> ().text = "Big Problem: Questions not in line with item pool questions!";
 					errorWindow.SetActive (true);
-					return;
+					return false;
 				}
 			}
 
@@ -346,7 +353,7 @@ public class MainMenuMaster : MonoBehaviour {
 			int.Parse (userDataLines [8]), int.Parse (userDataLines [9]), float.Parse (userDataLines [10]));
 
 		SuperScript.myPool = myPool;
-
+		return true;
 	}
 
 	public void saveUserName(){
@@ -366,8 +373,9 @@ public class MainMenuMaster : MonoBehaviour {
 			}
 		}
 
-		//Sort by correct answer probability
-		pool.Sort((x, y) => x.correctAnsProb.CompareTo(y.correctAnsProb));
+		//Sort a copy by correct answer probability; pool keeps the column order of Items.txt
+		List<Item> sortedPool = new List<Item> (pool);
+		sortedPool.Sort((x, y) => x.correctAnsProb.CompareTo(y.correctAnsProb));
 
 		//Create new player directory
 		System.IO.Directory.CreateDirectory ("Assets/Games/" + games.captionText.text + "/Players/" + newUserName.text);
@@ -383,7 +391,7 @@ public class MainMenuMaster : MonoBehaviour {
 			+ Environment.NewLine + 0.5f
 			+ Environment.NewLine + 0.5f
 			+ Environment.NewLine + 0.5f + Environment.NewLine + 1 + Environment.NewLine + 1 + Environment.NewLine + 1 + Environment.NewLine + 0 + Environment.NewLine 
-			+ 0 + Environment.NewLine + pool[(int)(0.5f*pool.Count)].correctAnsProb);
+			+ 0 + Environment.NewLine + sortedPool[(int)(0.5f*sortedPool.Count)].correctAnsProb);
 
 		//Create MyItemsFile
 		createItemsFile(newUserName.text);
@@ -396,12 +404,13 @@ public class MainMenuMaster : MonoBehaviour {
 		string path = "Assets/Games/" + games.captionText.text + "/Players/" + userName + "/MyItems.txt";
 
 		// This writes the derived values into the shared Item objects, so pool itself now carries
-		// this player's Iij and Uij values.
+		// this player's Iij and Uij values, in the column order of Items.txt.
+		List<Item> sortedPool = new List<Item> (pool);
+		sortedPool.Sort((x, y) => x.correctAnsProb.CompareTo(y.correctAnsProb));
 		foreach (Item item in pool) {
 			// Xij is the distance from the median item's correct-answer probability. The median
-			// index is (int)(0.5f*Count), so with 7 items it is index 3. This relies on
-			// saveUserName having sorted pool first.
-			float Xij = Math.Abs(item.correctAnsProb - pool[(int)(0.5f*pool.Count)].correctAnsProb);
+			// index is (int)(0.5f*Count) of the sorted copy, so with 7 items it is index 3.
+			float Xij = Math.Abs(item.correctAnsProb - sortedPool[(int)(0.5f*sortedPool.Count)].correctAnsProb);
 			// The small epsilon keeps the division finite when Xij is 0. The median item itself
 			// gets DiCB * 10^7 instead of a division by zero.
 			float Uij_CB = item.DiCB/(Xij+0.0000001f);

@@ -74,21 +74,25 @@ public class MenuTests
 
         string questions = Path.Combine(s.Folder, "Assets/Games/Algebra/Questions.txt");
         File.WriteAllText(questions, File.ReadAllText(questions).Replace("Q1", "Changed"));
-        string shown = s.Run("call MainMenuMaster startGame", "show errorWindow");
+        string shown = s.Run("call play/userNamePanel SetActive false", "call MainMenuMaster startGame", "show errorWindow");
         Assert.Contains("Questions not in line with item questions", shown);
+        Assert.Null(GameObject.Find("play/userNamePanel"));
     }
 
     [Fact]
     public void M6_RegistersANewPlayerButNotAnEmptyOrTakenName()
     {
         using var s = new HostSession();
-        Editor.Make(s, "Algebra", 3, true, 3, 1, 0);
+        Editor.Make(s, "Algebra", 4, true, 4, 1, 0);
         s.Run("call MainMenuMaster switchToPlay", "pick play/games Algebra", "call MainMenuMaster startGame");
         Assert.Contains("cannot be empty", s.Run("call MainMenuMaster saveUserName", "show errorWindow"));
         s.Run("call errorWindow SetActive false", "type play/userNamePanel/newUserName Ann", "call MainMenuMaster saveUserName");
         string player = "Assets/Games/Algebra/Players/Ann/";
         Assert.Equal("Ann", s.File(player + "PlayerProfile.txt").Split('\n')[0].Trim());
-        Assert.Equal(17, File.ReadAllLines(Path.Combine(s.Folder, player + "MyItems.txt")).Length);
+        string[] items = File.ReadAllLines(Path.Combine(s.Folder, player + "MyItems.txt"));
+        Assert.Equal(17, items.Length);
+        // Each item's distance from the median (0.4) stands in its own column, as Items.txt orders them.
+        Assert.Equal(items[2].Split('|').Select(p => System.Math.Round(System.Math.Abs(float.Parse(p) - 0.4f), 4)), items[12].Split('|').Select(p => System.Math.Round(float.Parse(p), 4)));
         Assert.Contains("Ann", s.File(player + "LoggingData.txt"));
         Assert.NotNull(GameObject.Find("successWindow"));
 
@@ -118,7 +122,14 @@ public class MenuTests
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 
         s.Run("call errorWindow SetActive false", "type play/userNamePanel/newUserName Ann", "call MainMenuMaster saveUserName",
-            "call MainMenuMaster startGame", "pick play/userNamePanel/oldPlayerPanel/players Ann", "call MainMenuMaster playGame");
+            "type play/userNamePanel/newUserName Bob", "call MainMenuMaster saveUserName");
+        // Bob's items out of line with the questions keep the menu open, and Ann then plays with her items alone.
+        string items = Path.Combine(s.Folder, "Assets/Games/Algebra/Players/Bob/MyItems.txt");
+        File.WriteAllText(items, File.ReadAllText(items).Replace("Q1", "Changed"));
+        shown = s.Run("call MainMenuMaster startGame", "pick play/userNamePanel/oldPlayerPanel/players Bob", "call MainMenuMaster playGame", "show errorWindow");
+        Assert.Contains("Questions not in line with item pool questions", shown);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        s.Run("call errorWindow SetActive false", "pick play/userNamePanel/oldPlayerPanel/players Ann", "call MainMenuMaster playGame");
         Assert.Equal("PipesScene", SceneManager.GetActiveScene().name);
         Assert.Equal("Ann", SuperScript.player.playerName);
         Assert.Equal(3, SuperScript.myPool.Count);

@@ -174,9 +174,8 @@ public class DoorScript : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPo
                 rewardsButton.SetActive(false);
                 rewardsPanel.SetActive(false);
             }
-            // This assumes exactly four key clones; with fewer GetChild throws, and with more the
-            // extras stay behind.
-            for (int i = 0; i < 4; i++)
+            // Every key clone goes, however many the door spawned; an opened door spawns none.
+            for (int i = 0; i < GameObject.Find("Keys").transform.Find("Viewport").Find("Content").childCount; i++)
             {
                 Destroy(GameObject.Find("Keys").transform.Find("Viewport").Find("Content").transform.GetChild(i).gameObject);
             }

@@ -27,7 +27,8 @@ public class KeyScript : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     public void OnEndDrag(PointerEventData eventData) {
         // returnParent may have been replaced by a drop target during the drag. Otherwise the item
-        // goes back to its original parent.
+        // goes back to its original parent, at the slot it was taken from.
         this.transform.SetParent(returnParent);
+        transform.SetSiblingIndex(Pos);
     }
 }

@@ -64,6 +64,10 @@ public class DoorsTests
         Assert.False(GameHost.Find("TopRow/#1/Question").activeSelf);
         s.Run("click TopRow/#0");
         Assert.All(keys.Cast<Transform>(), k => Assert.True(k.GetComponent<KeyScript>().enabled));
+        // A key let go off any door goes back to its own slot.
+        string[] order = keys.Cast<Transform>().Select(k => k.Find("Text").GetComponent<Text>().text).ToArray();
+        s.Run("drag \"Keys/Viewport/Content/#1\" ScoreText");
+        Assert.Equal(order, keys.Cast<Transform>().Select(k => k.Find("Text").GetComponent<Text>().text));
     }
 
     [Fact]
@@ -85,6 +89,10 @@ public class DoorsTests
         Assert.Equal(DoorState.Locked, Door("MiddleRow/#0").state);
         Assert.True(Door("TopRow/#1").keysFound);
         Assert.All(Door(door).lines, line => Assert.Equal(new Color(0, 1, 0), line.GetComponent<Image>().color));
+        // An opened door spawns no keys, and clicking it twice shows and hides its bubble.
+        Assert.DoesNotContain("error", s.Run("click " + door, "click " + door, "click " + door));
+        Assert.True(GameHost.Find(door + "/QuestionCorrect").activeSelf);
+        s.Run("click " + door);
 
         // A key on a blocked door does nothing.
         Open(s, "MiddleRow/#1");

@@ -196,7 +196,7 @@ public class EditorMaster : MonoBehaviour
             {
                 Destroy(this.calibStudentGameObjs[this.calibStudentGameObjs.Count - 1]);
                 this.calibStudentGameObjs.RemoveAt(this.calibStudentGameObjs.Count - 1);
-
+                this.calibStudents.RemoveAt(this.calibStudents.Count - 1);
             }
 
         }

@@ -75,6 +75,10 @@ public class EditorTests
         Assert.Equal("Student 3", Text("studentsAnswersPanel/studentsContentPanel/#2/StudentTitle/TextPanel/Text"));
         s.Run("type studentsAnswersPanel/numOfStudents 1", "call EditorMaster instantiateStudents");
         Assert.Equal(1, Master.studentsContentPanel.transform.childCount);
+        Assert.Single(Master.calibStudents);
+        s.Run("type studentsAnswersPanel/numOfStudents 2", "call EditorMaster instantiateStudents");
+        Assert.Equal(2, Master.calibStudents.Count);
+        Assert.Same(Master.calibStudents[1], GameHost.Find("studentsAnswersPanel/studentsContentPanel/#1").GetComponent<CalibStudentScript>().calibStudent);
     }
 
     [Fact]

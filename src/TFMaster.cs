@@ -131,6 +131,11 @@ public class TFMaster : MonoBehaviour {
             // shows 5.
             int remainingTime = (int)time + 1;
             TimeText.transform.Find("Text").GetComponent<Text>().text = "Time: " + remainingTime;
+            // At zero the round ends as after the last statement, with no bonus.
+            if(time < 0){
+                started = false;
+                bonusContinue();
+            }
         }
         if(countUp && started){
             time += Time.deltaTime;
@@ -286,8 +291,9 @@ public class TFMaster : MonoBehaviour {
             return;
         }
 
-        // Ignores presses while feedback is showing, so a score cannot be counted twice.
-        if(correctTimer > 0 || incorrectTimer > 0){
+        // Ignores presses while feedback is showing or after the last statement, so a score cannot
+        // be counted twice.
+        if(correctTimer > 0 || incorrectTimer > 0 || question == tfs.Count){
             return;
         }
 

@@ -31,9 +31,9 @@ public class VideoMode : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {       
-        // Once the last frame is reached, the session moves on with "next", as every other
-        // scene does.
-        if (player.frame >= (long)player.frameCount) {
+        // Once the last frame (frameCount - 1) is reached, the session moves on with "next", as
+        // every other scene does; frameCount is 0 until the video is ready.
+        if (player.frameCount > 0 && player.frame >= (long)player.frameCount - 1) {
             GameObject.Find("SuperScript").GetComponent<SuperScript>().editScene("next");
             GameObject.Find("SuperScript").GetComponent<SuperScript>().LoadNextScene();
         }

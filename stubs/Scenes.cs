@@ -74,8 +74,9 @@ namespace UnityEngine.Video
         void Update()
         {
             if (!isPlaying) return;
+            // As in the engine, frame is an index: the last one is frameCount - 1.
             frame++;
-            if (frame >= (long)frameCount) isPlaying = false;
+            if (frame >= (long)frameCount - 1) isPlaying = false;
         }
     }
 }

@@ -79,6 +79,9 @@ public class TrueFalseVideoTests
         }
         Assert.Equal("Score: 40", Play.Text("ScoreText/Text"));
         Assert.NotNull(GameObject.Find("Canvas/scoreBonusPanel"));
+        // Checking again after the last statement counts nothing.
+        Assert.DoesNotContain("error", s.Run("call TFMaster checkAnswer", "frames 80"));
+        Assert.Equal("Score: 40", Play.Text("ScoreText/Text"));
         s.Run("call TFMaster bonusContinue");
         Assert.Equal("Mercury is the planet closest to the Sun, and Jupiter and Saturn are gas giants.", Play.Text("explainationPanel/Explaination Text"));
         s.Run("call TFMaster explainContinue");
@@ -99,6 +102,16 @@ public class TrueFalseVideoTests
         s.Run("call TFMaster checkAnswer", "frames 80");
         Assert.Equal(bonus ? "TrueFalse" : "valence-arousal-map", Play.Scene);
         if (bonus) Assert.Equal("Score: 30", Play.Text("ScoreText/Text"));
+    }
+
+    [Fact]
+    public void TheCountdownEndsTheRoundAtZero()
+    {
+        using var s = Open("TrueFalse", "Quiz", "Quiz\n\n\nFalse\nTrue\n1\nTrue\n10\n2\n20\n5\nFalse\n\nFalse\n\nSun is a star\n\nSun\nMoon\n");
+        s.Run("frames 45");
+        Assert.Equal("TrueFalse", Play.Scene);
+        s.Run("frames 10");
+        Assert.Equal("valence-arousal-map", Play.Scene);
     }
 
     [Fact]

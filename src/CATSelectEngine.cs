@@ -441,12 +441,16 @@ public class CATSelectEngine : MonoBehaviour
             {
                 player.prevScore = "B";
                 superScript.displayGrade("B");
+                testUij = "AB";
+                training = true;
                 File.AppendAllText("Assets/Games/" + SuperScript.gameName + "/Players/" + player.playerName + "/LoggingData.txt", "B student" + Environment.NewLine);
             }
             else
             {
                 player.prevScore = "C";
                 superScript.displayGrade("C");
+                testUij = "BC";
+                training = true;
                 File.AppendAllText("Assets/Games/" + SuperScript.gameName + "/Players/" + player.playerName + "/LoggingData.txt", "C student" + Environment.NewLine);
             }
         }

@@ -66,15 +66,19 @@ public class EngineRulesTests : IDisposable
         Assert.Contains("A student", session.File("Assets/Games/G/Players/Ann/LoggingData.txt"));
     }
 
-    [Fact]
-    public void FromTheMaximumTestLengthTheNearestGradeIsForced()
+    /// <summary>Two answers short of the maximum length the first keeps the starting B and the second forces A;
+    /// one answer short the first forces C, which the second then keeps.</summary>
+    [Theory]
+    [InlineData(2, "B", "A")]
+    [InlineData(1, "C", "C")]
+    public void FromTheMaximumTestLengthTheNearestGradeIsForcedAndKept(int answersShort, string first, string second)
     {
         CATSelectEngine.selectedItem = Item("Q", 0.5f, 0.9f, 0.5f, 0.1f);
-        SuperScript.player.numOfIncorrectAns = engine.MTL - 2;
+        SuperScript.player.numOfIncorrectAns = engine.MTL - answersShort;
         engine.answeredCorrect();
-        Assert.Equal("B", SuperScript.player.prevScore);
+        Assert.Equal(first, SuperScript.player.prevScore);
         engine.answeredCorrect();
-        Assert.Equal("A", SuperScript.player.prevScore);
+        Assert.Equal(second, SuperScript.player.prevScore);
     }
 
     [Fact]

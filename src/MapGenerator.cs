@@ -95,6 +95,8 @@ public class MapGenerator : MonoBehaviour {
 
                 newTile.AddComponent<Canvas>();
                 Canvas tileCanvas = newTile.GetComponent<Canvas>();
+                // A world-space canvas keeps the one-unit size below and is drawn on its tile.
+                tileCanvas.renderMode = RenderMode.WorldSpace;
 
                 newTile.AddComponent<CanvasScaler>();
                 newTile.AddComponent<GraphicRaycaster>();

@@ -118,7 +118,8 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Canvas : Behaviour { }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public class Canvas : Behaviour { public RenderMode renderMode; }
     public class CanvasScaler : MonoBehaviour { }
     public class GraphicRaycaster : MonoBehaviour { }
 }

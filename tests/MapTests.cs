@@ -15,6 +15,7 @@ public class MapTests
         var tiles = Object.FindObjectsOfType(typeof(TileScript)).Cast<TileScript>().ToList();
         Assert.Equal(25, tiles.Count);
         Assert.Equal(6, tiles.Count(t => t.name == "boredom"));
+        Assert.All(tiles, t => Assert.Equal(UnityEngine.UI.RenderMode.WorldSpace, t.GetComponent<UnityEngine.UI.Canvas>().renderMode));
         Assert.Equal(4, tiles.Count(t => t.name == "frustration"));
         Assert.NotEqual(tiles[0].GetComponent<Renderer>().material.color.r, tiles[24].GetComponent<Renderer>().material.color.r);
         Assert.Equal("boredom\n  tileEmojiPrefab(Clone)", s.Run("hover boredom", "show boredom").Split('\n', 3)[2].Trim().Replace("\r", ""));

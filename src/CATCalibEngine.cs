@@ -194,7 +194,7 @@ public class CATCalibEngine : MonoBehaviour
     /// <summary>
     /// This holds the per-question calibration statistics produced by CATCalibEngine.
     /// </summary>
-    public class Item : MonoBehaviour, IComparer<float>, IEquatable<Item>
+    public class Item : IComparer<float>, IEquatable<Item>
     {
         public Question question;
         public float correctAnsProb;

@@ -17,8 +17,11 @@ public class DropZone : MonoBehaviour, IDropHandler
     }
 
     public void OnDrop(PointerEventData eventData) {
-        // Overrides where the dragged item returns, so its end-drag reparents it into this zone's
-        // Viewport/Content.
-        eventData.pointerDrag.GetComponent<StatementScript>().returnParent = this.transform.Find("Viewport").Find("Content");
+        // Overrides where a dragged statement returns, so its end-drag reparents it into this zone's
+        // Viewport/Content; any other dragged object, such as a scroll view, is left alone.
+        StatementScript statement = eventData.pointerDrag.GetComponent<StatementScript>();
+        if (statement != null) {
+            statement.returnParent = this.transform.Find("Viewport").Find("Content");
+        }
     }
 }

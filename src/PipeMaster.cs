@@ -257,9 +257,8 @@ public class PipeMaster : MonoBehaviour {
 			TimeText.transform.Find("Text").GetComponent<Text>().text = "Time: " + minutes + ":" + seconds ;
 		}
 		
-		// This runs every frame whether or not the timer is running, so a countdown that has gone
-		// below zero ends the round.
-		if (time < 0) {
+		// A countdown that has gone below zero ends the round once: endGame clears started.
+		if (started && time < 0) {
 			endGame();
 		}
 	}

@@ -437,8 +437,8 @@ public class LockedDoorsMaster : MonoBehaviour
             framecount += 1;
         }
 
-        // Checks if game time is up
-        if (time < 0)
+        // Checks if game time is up, once: endGame clears started
+        if (started && time < 0)
         {
             endGame();
         }
